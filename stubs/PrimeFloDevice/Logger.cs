@@ -16,6 +16,7 @@ namespace PrimeFloDevice {
         /// <summary>A silent logger reads commands but answers none.</summary>
         public bool Silent;
         public readonly List<string> Received = new List<string>();
+        readonly string port;
         readonly Process socat;
         readonly FileStream lineIn;
         readonly FileStream lineOut;
@@ -23,6 +24,7 @@ namespace PrimeFloDevice {
         bool slaveMode;
 
         public Logger(string port, IEnumerable<string[]> records) {
+            this.port = port;
             Records = records.ToList();
             socat = Process.Start("socat", string.Format("pty,link={0},raw,echo=0 pty,link={0}.logger,raw,echo=0", port));
             for (int i = 0; i < 50 && !(File.Exists(port) && File.Exists(port + ".logger")); i++)
@@ -48,7 +50,7 @@ namespace PrimeFloDevice {
         void Answer() {
             StringBuilder command = new StringBuilder();
             int read;
-            while ((read = lineIn.ReadByte()) >= 0) {
+            while ((read = ReadByte()) >= 0) {
                 if (read != '\r') {
                     command.Append((char)read);
                     continue;
@@ -59,6 +61,17 @@ namespace PrimeFloDevice {
                 if (!Silent)
                     Respond(command.ToString());
                 command.Clear();
+            }
+        }
+
+        /// <summary>
+        /// -1 once the line is gone, as when the logger is being stopped.
+        /// </summary>
+        int ReadByte() {
+            try {
+                return lineIn.ReadByte();
+            } catch (IOException) {
+                return -1;
             }
         }
 
@@ -87,6 +100,8 @@ namespace PrimeFloDevice {
             socat.Kill();
             socat.WaitForExit();
             nearEnd.Dispose();
+            File.Delete(port);
+            File.Delete(port + ".logger");
         }
 
         static void Main(string[] args) {
