@@ -54,7 +54,15 @@ namespace Tests {
                 }
                 // Posted, so that a step which opens a dialog of its own does not stop the ticks.
                 Action<Form> step = queue.Dequeue();
-                dialog.BeginInvoke((MethodInvoker)delegate { step(dialog); done++; });
+                dialog.BeginInvoke((MethodInvoker)delegate {
+                    try {
+                        step(dialog);
+                        done++;
+                    } catch (Exception) {
+                        // A step that does not fit the dialog fails the job, and the dialog goes.
+                        dialog.Close();
+                    }
+                });
             };
             timer.Start();
             Host.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(menu => menu.DropDownItems.Cast<ToolStripItem>().Concat(new[] { menu }))
