@@ -55,9 +55,7 @@ namespace PrimeFloDevice {
                     command.Append((char)read);
                     continue;
                 }
-                lock (Received) {
-                    Received.Add(command.ToString());
-                }
+                Received.Add(command.ToString());
                 if (!Silent)
                     Respond(command.ToString());
                 command.Clear();
