@@ -31,11 +31,12 @@ namespace Valmebex.Meters.PrimeFlo.UI {
 
         private void listData_MouseDoubleClick(object sender, MouseEventArgs e) {
             ListViewHitTestInfo info = listData.HitTest(e.X, e.Y);
-            if (info != null) {
-                TextInput inputDialog = new TextInput(info.Item.Text);
-                if (inputDialog.ShowDialog(this) == DialogResult.OK) {
-                    info.Item.Text = inputDialog.InputText;
-                    (info.Item.Tag as PrimeFloStorage).Config.SiteName = info.Item.Text;
+            if (info.Item != null) {
+                using (TextInput inputDialog = new TextInput(info.Item.Text)) {
+                    if (inputDialog.ShowDialog(this) == DialogResult.OK) {
+                        info.Item.Text = inputDialog.InputText;
+                        (info.Item.Tag as PrimeFloStorage).Config.SiteName = info.Item.Text;
+                    }
                 }
             }
         }

@@ -12,7 +12,11 @@ namespace Tests {
         public void SaveKeepsEachReadingAsASiteWithItsFlowFunction() {
             using (User user = new User())
             using (new Logger("COM1", new[] { User.Record1, User.Record2 })) {
-                user.Do("Readback...", form => { User.Rename(form, 0); User.Save(form); }, User.Type("North Main"));
+                user.Do("Readback...", form => {
+                    User.DoubleClick(form, 5, User.Rows(form).ClientSize.Height - 5);
+                    User.Rename(form, 0);
+                    User.Save(form);
+                }, User.Type("North Main"));
                 DataBase db = (DataBase)user.Host.GetAppInfo().Database;
                 Assert.Equal(new[] { "North Main", "PF02 2" }, db.Manager.LookUpFamilySites("PrimeFlo").Cast<PWObject>().Select(site => site.Name));
                 LoggingFunction flow = db.LoggingFunctions[0];

@@ -97,8 +97,13 @@ namespace Tests {
 
         public static void Rename(Form saveDataForm, int row) {
             Rectangle bounds = Rows(saveDataForm).Items[row].Bounds;
+            DoubleClick(saveDataForm, bounds.X + 2, bounds.Y + 2);
+        }
+
+        /// <summary>As Windows does, and Mono does not, the list gets double-clicks on its empty part too.</summary>
+        public static void DoubleClick(Form saveDataForm, int x, int y) {
             typeof(Control).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(Rows(saveDataForm), new object[] { new MouseEventArgs(MouseButtons.Left, 2, bounds.X + 2, bounds.Y + 2, 0) });
+                .Invoke(Rows(saveDataForm), new object[] { new MouseEventArgs(MouseButtons.Left, 2, x, y, 0) });
         }
 
         public static void Save(Form saveDataForm) {
